@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// An endless UI pulse between 0.9x and the original scale, with each half taking 0.6 seconds.
+/// </summary>
+public class bubbleEffect : MonoBehaviour
+{
+    void Start()
+    {
+        bubbleEffect1();
+    }
+
+    void bubbleEffect1()
+    {
+        LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 0.9f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect2).setIgnoreTimeScale(true);
+    }
+
+    void bubbleEffect2()
+    {
+        // 1.1111112 is roughly 1/0.9, so a down and up cycle returns close to the starting scale.
+        LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 1.1111112f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect1).setIgnoreTimeScale(true);
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// A deeper pulse (0.88x) that restarts on every enable. 1.1363636 is roughly 1/0.88.
+/// </summary>
+public class bubbleEffectBig : MonoBehaviour
+{
+    private int id1, id2;
+    void OnEnable()
+    {
+        bubbleEffect1();
+    }
+
+    void bubbleEffect1()
+    {
+        id1 = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 0.88f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect2).setIgnoreTimeScale(true).id;
+    }
+
+    void bubbleEffect2()
+    {
+        id2 = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 1.1363636f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect1).setIgnoreTimeScale(true).id;
+    }
+    /// <summary>
+    /// Both tween ids are cancelled so that a disabled object doesn't keep chaining scale tweens
+    /// into its next enable.
+    /// </summary>
+    void OnDisable()
+    {
+        LeanTween.cancel(id1);
+        LeanTween.cancel(id2);
+    }
+
+}
