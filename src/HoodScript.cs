@@ -211,7 +211,6 @@ public class HoodScript : MonoBehaviour
                 }
                 else
                 {
-                    gameOver = true;
                     PlayerPrefs.SetInt("Earning", 0);
                     PlayerPrefs.SetInt("Time", (int)mytime);
                     PlayerPrefs.SetString("GameOver", "TimeUp");
