@@ -224,6 +224,7 @@ public static class Scenes
         Btn("No", hud.exitPanel.transform, hud.No);
         hud.skipPanel = Ui("SkipPanel", h, false);
         Btn("Later", hud.skipPanel.transform, hud.LaterSkipbtn);
+        Btn("SkipLevel", hud.skipPanel.transform, hud.SkipLevelbtn);
         hud.loading = Label("Loading", h, "Loading...", false).gameObject;
         MainCamera().AddComponent<SmoothFollowCSharp>();
     }

@@ -337,6 +337,16 @@ public class HoodScript : MonoBehaviour
         Time.timeScale = 1;
         isPause = false;
     }
+    public void SkipLevelbtn()
+    {
+        ClickFun();
+        Time.timeScale = 1;
+        // A skip earns nothing.
+        PlayerPrefs.SetInt("Earning", 0);
+        PlayerPrefs.SetInt("Time", (int)mytime);
+        PlayerPrefs.SetString("GameOver", "LevelSkipped");
+        SceneManager.LoadScene("Game Over");
+    }
 	public void LaterRatebtn()
 	{
 		loading.SetActive(true);

@@ -334,6 +334,16 @@ public class GameTests
     }
 
     [Fact]
+    public void Skipping_a_level_shows_the_skipped_panel_and_unlocks_the_next_level()
+    {
+        Play(3, 3);
+        Do("click Skip", "click SkipLevel", "wait 0.1");
+        Assert.Equal("You have skiped level# 3", TextOf("SkipText"));
+        Assert.Equal(4, Pref("UnlockedLevel"));
+        Assert.Equal(0, Pref("TotalEarning"));
+    }
+
+    [Fact]
     public void A_completed_highest_level_unlocks_the_next_adds_the_earnings_and_Next_opens_the_map_with_the_rate_prompt()
     {
         Play(2, 2);
