@@ -44,6 +44,9 @@ public class LevelSelection : MonoBehaviour
         {
             unlockLevelNum = PlayerPrefs.GetInt("UnlockedLevel");
         }
+        // Progress past the last level (after finishing or skipping it) still shows the last button
+        // as the highest unlocked one.
+        unlockLevelNum = Mathf.Min(unlockLevelNum, levelButton.Length);
         unlockLevels(unlockLevelNum);
 
         // "ShowRateUsPanel" is a one-shot flag that is cleared here once it has been read. With
@@ -75,8 +78,7 @@ public class LevelSelection : MonoBehaviour
         {
             levelButton[i].GetComponent<BubbleFast>().enabled = false;
         }
-        // Only the highest unlocked level pulses. The saved value must not exceed
-        // levelButton.Length, or this index throws.
+        // Only the highest unlocked level pulses.
         levelButton[unlockLevelNum - 1].GetComponent<BubbleFast>().enabled = true;
     }
     /// <summary>

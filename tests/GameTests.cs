@@ -372,6 +372,18 @@ public class GameTests
     }
 
     [Fact]
+    public void Finishing_the_last_level_leaves_a_map_with_all_levels_unlocked_and_the_tenth_pulsing()
+    {
+        Play(10, 10);
+        for (int stop = 1; stop <= 4; stop++)
+            Deliver(stop);
+        Assert.True(Shown("LevelComplete") && !Shown("Next"));
+        Do("key Escape", "wait 0.1");
+        Assert.All(LevelSelection.instance.levelButton, b => Assert.Equal(Color.white, b.GetComponent<Image>().color));
+        Assert.True(LevelSelection.instance.levelButton[9].GetComponent<BubbleFast>().enabled);
+    }
+
+    [Fact]
     public void Vehicle_screen_Next_pulses()
     {
         Do("wait 0.2");
