@@ -79,14 +79,15 @@ public static class Scenes
         Btn("More", anim.contents[1].transform, anim.More);
         Btn("Rate", anim.contents[1].transform, anim.Rate);
 
-        string[] specs = { "Speed 80 km/h, 30 seats", "Speed 90 km/h, 40 seats", "Speed 100 km/h, 50 seats" };
-        int[] prices = { 0, 1500, 3000 };
+        string[] specs = { "Speed 80 km/h, 30 seats", "Speed 90 km/h, 40 seats", "Speed 100 km/h, 50 seats", "Speed 110 km/h, 60 seats" };
+        int[] prices = { 0, 1500, 3000, 5000 };
         cars.Vehicle2Price = prices[1];
         cars.Vehicle3Price = prices[2];
-        cars.carList = new GameObject[3];
-        cars.Car_Specs = new Transform[3];
-        cars.Car_Prices = new Transform[3];
-        for (int i = 0; i < 3; i++)
+        cars.Vehicle4Price = prices[3];
+        cars.carList = new GameObject[4];
+        cars.Car_Specs = new Transform[4];
+        cars.Car_Prices = new Transform[4];
+        for (int i = 0; i < 4; i++)
         {
             cars.carList[i] = Make("Vehicle" + (i + 1), null, i == 0);
             cars.Car_Specs[i] = Label("Specs" + (i + 1), anim.contents[0].transform, specs[i], i == 0).transform;
@@ -176,8 +177,8 @@ public static class Scenes
                 Marker("EndPoint", stop.transform, -20, 20, false);
             }
         }
-        game.vehicles = new GameObject[3];
-        for (int v = 0; v < 3; v++)
+        game.vehicles = new GameObject[4];
+        for (int v = 0; v < 4; v++)
         {
             var bus = game.vehicles[v] = Make("Vehicle" + (v + 1), null, false, typeof(Rigidbody));
             bus.tag = "Player";

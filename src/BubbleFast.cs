@@ -6,6 +6,11 @@ using UnityEngine;
 public class BubbleFast : MonoBehaviour
 {
     private int id1, id2;
+    Vector3 restScale;
+    void Awake()
+    {
+        restScale = transform.localScale;
+    }
     void OnEnable()
     {
         bubbleEffect1();
@@ -25,5 +30,6 @@ public class BubbleFast : MonoBehaviour
     {
         LeanTween.cancel(id1);
         LeanTween.cancel(id2);
+        transform.localScale = restScale;
     }
 }

@@ -35,7 +35,7 @@ public class GameManager : MonoBehaviour
             parkingPoints.Add(parkingPoint.transform.GetChild(i).gameObject);
         }
 			
-		// Only Vehicle values 1 to 3 select a car; any other value leaves Vehicle null and the
+		// Only Vehicle values 1 to 4 select a car; any other value leaves Vehicle null and the
 		// next line throws.
 		if (PlayerPrefs.GetInt ("Vehicle") ==1) {
 			Vehicle = vehicles[0];
@@ -47,6 +47,10 @@ public class GameManager : MonoBehaviour
 		}
 		else if (PlayerPrefs.GetInt ("Vehicle") ==3) {
 			Vehicle = vehicles[2];
+			Vehicle.SetActive (true);
+		}
+		else if (PlayerPrefs.GetInt ("Vehicle") ==4) {
+			Vehicle = vehicles[3];
 			Vehicle.SetActive (true);
 		}
 

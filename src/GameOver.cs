@@ -57,8 +57,9 @@ public class GameOver : MonoBehaviour
         {
             levelSkippedpanel.SetActive(true);
             levelskiptext.text = "You have skiped level# "+ levelpref;
-			// A skip always increments UnlockedLevel, even when an earlier level is being skipped.
-			PlayerPrefs.SetInt ("UnlockedLevel",PlayerPrefs.GetInt("UnlockedLevel")+1);
+			// As with a completion, only skipping the highest unlocked level advances progress.
+			if (PlayerPrefs.GetInt("UnlockedLevel") == PlayerPrefs.GetInt("Level"))
+				PlayerPrefs.SetInt ("UnlockedLevel",PlayerPrefs.GetInt("UnlockedLevel")+1);
 
         }
         if (PlayerPrefs.GetString("GameOver") == "Crash")

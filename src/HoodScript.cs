@@ -231,6 +231,7 @@ public class HoodScript : MonoBehaviour
 
     public void No()
     {
+		allSounds.SetActive(true);
         ClickFun();
 		Time.timeScale = 1;
         exitPanel.SetActive(false);

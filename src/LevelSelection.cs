@@ -112,7 +112,7 @@ public class LevelSelection : MonoBehaviour
             PlayerPrefs.SetInt("RateUs", 1);
             rateUs.SetActive(false);
         }
-
+        isRateUS = false;
     }
 
     void RateUsPanelShow()

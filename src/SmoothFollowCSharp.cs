@@ -16,9 +16,11 @@ public class SmoothFollowCSharp : MonoBehaviour
     }
     void LateUpdate()
     {
-        // The target is re-read from tempObj every frame. If the "Player" object is missing,
-        // tempObj is null and this line throws before the check below.
-        target = tempObj.transform;
+        // The target is re-read from tempObj every frame. While no "Player" object exists, it is
+        // looked for again and the camera stays put.
+        if (!tempObj)
+            tempObj = GameObject.FindGameObjectWithTag("Player");
+        target = tempObj ? tempObj.transform : null;
         if (!target)
             return;
         float wantedRotationAngle = target.eulerAngles.y;

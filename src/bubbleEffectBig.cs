@@ -6,6 +6,11 @@ using UnityEngine;
 public class bubbleEffectBig : MonoBehaviour
 {
     private int id1, id2;
+    Vector3 restScale;
+    void Awake()
+    {
+        restScale = transform.localScale;
+    }
     void OnEnable()
     {
         bubbleEffect1();
@@ -21,13 +26,14 @@ public class bubbleEffectBig : MonoBehaviour
         id2 = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 1.1363636f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect1).setIgnoreTimeScale(true).id;
     }
     /// <summary>
-    /// Both tween ids are cancelled so that a disabled object doesn't keep chaining scale tweens
-    /// into its next enable.
+    /// Both tween ids are cancelled and the resting scale is put back, so that a disabled object
+    /// neither keeps chaining scale tweens nor starts its next pulse from a shrunk scale.
     /// </summary>
     void OnDisable()
     {
         LeanTween.cancel(id1);
         LeanTween.cancel(id2);
+        transform.localScale = restScale;
     }
 
 }

@@ -74,10 +74,10 @@ public class GameTests
         PlayerPrefs.SetInt("TotalEarning", 700);
         Do("wait 0.2");
         Assert.False(Shown("Left"));
-        Do("click Right", "click Right");
-        Assert.True(Shown("Vehicle3") && !Shown("Vehicle1") && !Shown("Right"));
-        Assert.Equal("Speed 100 km/h, 50 seats", TextOf("Specs3"));
-        Do("click Right", "click Left", "wait 1");
+        Do("click Right", "click Right", "click Right");
+        Assert.True(Shown("Vehicle4") && !Shown("Vehicle1") && !Shown("Right"));
+        Assert.Equal("Speed 110 km/h, 60 seats", TextOf("Specs4"));
+        Do("click Right", "click Left", "click Left", "wait 1");
         Assert.True(Shown("Vehicle2") && Shown("Left") && Shown("Right"));
         Assert.Equal("$ 1500", TextOf("Price2"));
         Assert.Equal(65, Find("VehiclePanel").transform.localPosition.y, 1);
@@ -191,11 +191,16 @@ public class GameTests
         Assert.Equal("Level Selection", Engine.scene);
     }
 
-    [Fact]
-    public void A_level_starts_with_the_vehicle_at_its_spawn_the_first_stop_the_clock_and_the_camera_behind()
+    [Theory]
+    [InlineData(1)]
+    [InlineData(4)]
+    public void A_level_starts_with_the_chosen_vehicle_at_its_spawn_the_first_stop_the_clock_and_the_camera_behind(int vehicle)
     {
+        Do("wait 0.2");
+        for (int i = 1; i < vehicle; i++)
+            Do("click Right");
         Play(1);
-        Assert.Equal(new Vector3(0, 0.5f, 0), Find("Vehicle1").transform.position);
+        Assert.Equal(new Vector3(0, 0.5f, 0), Find("Vehicle" + vehicle).transform.position);
         Assert.True(Shown("Stop1") && !Shown("Stop2") && !Shown("Vehicle2"));
         Do("wait 1");
         Assert.StartsWith(" 4:5", TextOf("Time"));
@@ -384,10 +389,17 @@ public class GameTests
     }
 
     [Fact]
-    public void Vehicle_screen_Next_pulses()
+    public void Vehicle_screen_Next_pulses_from_its_resting_scale_each_time_it_is_shown()
     {
         Do("wait 0.2");
-        var (dips, smallest) = Pulse(Find("Next").transform, 2.5f);
+        var next = Find("Next");
+        for (int i = 0; i < 4; i++)
+        {
+            Do("wait 0.3");
+            next.SetActive(false);
+            next.SetActive(true);
+        }
+        var (dips, smallest) = Pulse(next.transform, 2.5f);
         Assert.True(dips >= 2);
         Assert.Equal(0.88f, smallest, 2);
     }
