@@ -7,6 +7,8 @@ public class bubbleEffectBig : MonoBehaviour
 {
     private int id1, id2;
     Vector3 restScale;
+    /// <summary>Seconds each half of the pulse takes.</summary>
+    protected virtual float halfTime => 0.6f;
     void Awake()
     {
         restScale = transform.localScale;
@@ -18,12 +20,12 @@ public class bubbleEffectBig : MonoBehaviour
 
     void bubbleEffect1()
     {
-        id1 = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 0.88f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect2).setIgnoreTimeScale(true).id;
+        id1 = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 0.88f, halfTime).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect2).setIgnoreTimeScale(true).id;
     }
 
     void bubbleEffect2()
     {
-        id2 = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 1.1363636f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect1).setIgnoreTimeScale(true).id;
+        id2 = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 1.1363636f, halfTime).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect1).setIgnoreTimeScale(true).id;
     }
     /// <summary>
     /// Both tween ids are cancelled and the resting scale is put back, so that a disabled object

@@ -140,9 +140,11 @@ namespace UnityEngine
         internal static object Send(MonoBehaviour m, string name, params object[] args)
         {
             var key = (m.GetType(), name);
+            // As in Unity, a base class's private message is found too.
             if (!methods.TryGetValue(key, out var method))
-                methods[key] = method = m.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+                for (var type = m.GetType(); method == null && type != null; type = type.BaseType)
+                    methods[key] = method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
             object result = null;
             if (method != null)
                 Guard(() => result = method.Invoke(m, args));
