@@ -37,7 +37,7 @@ public class CarChange : MonoBehaviour
 		Time.timeScale = 1;
         isLocked = false;
 
-        totalEarningTxt.text = " $ " + PlayerPrefs.GetInt("TotalEarning") + "";
+        totalEarningTxt.text = " $ " + PlayerPrefs.GetInt("TotalEarning");
 
         
         // The first vehicle is always owned, so the player can never be left with nothing to
@@ -198,7 +198,7 @@ public class CarChange : MonoBehaviour
     {
         for (int i = 0; i < mlist.Length; i++)
         {
-            mlist[i].gameObject.SetActive(false);
+            mlist[i].SetActive(false);
             Car_Specs[i].gameObject.SetActive(false);
             Car_Prices[i].gameObject.SetActive(false);
         }
@@ -208,7 +208,7 @@ public class CarChange : MonoBehaviour
             Car_Prices[n].gameObject.SetActive(true);
 
             Car_Specs[n].gameObject.SetActive(true);
-            mlist[n].gameObject.SetActive(true);
+            mlist[n].SetActive(true);
     }
 
     public void UnlockYesFun()

@@ -36,7 +36,7 @@ public class GameOver : MonoBehaviour
 			}
 			// Level 10 is the last, so the next button is enabled only below it and hidden at 10.
 			if (PlayerPrefs.GetInt("Level") < 10) {
-				nextButton.GetComponent<Image> ().color = new Color (1, 1, 1, 1);
+				nextButton.GetComponent<Image> ().color = Color.white;
 				nextButton.GetComponent<Button> ().interactable = true;
 				nextButton.GetComponent<bubbleEffect> ().enabled = true;
 				levelComplete.SetActive (true);

@@ -177,7 +177,7 @@ public class HoodScript : MonoBehaviour
             mytime = mytime - Time.deltaTime;
             // Fuel drains by a fixed step per frame, not per second, so it runs out faster at
             // higher frame rates. Example: 12500 frames empty a full bar.
-            amount = (fuel.GetComponent<Image>().fillAmount = fuel.GetComponent<Image>().fillAmount - 0.00008f);
+            amount = fuel.GetComponent<Image>().fillAmount -= 0.00008f;
 
             // Running out of fuel is reported as "Crash" and forfeits the level's earnings.
             if (amount <= 0)
@@ -199,7 +199,7 @@ public class HoodScript : MonoBehaviour
         // level complete.
         if (mytime <= 11)
         {
-            timeText.GetComponent<Text>().color = Color.red;
+            timeText.color = Color.red;
             timeText.GetComponent<bubbleEffect>().enabled = true;
             timeWarningClip.gameObject.SetActive(true);
             if (mytime <= 0)
@@ -389,7 +389,7 @@ public class HoodScript : MonoBehaviour
         // reset color to green
         passengerDropTime.transform.GetChild(0).GetComponent<Text>().color = Color.green;
         // reset scale
-        passengerDropTime.transform.GetChild(0).localScale = (new Vector3(1, 1, 1));
+        passengerDropTime.transform.GetChild(0).localScale = Vector3.one;
         // stop iTween Effect on text
         iTween.Stop(passengerDropTime.transform.GetChild(0).gameObject);
     }

@@ -132,7 +132,7 @@ public class LevelSelection : MonoBehaviour
     {
         for (int i = 0; i < num; i++)
         {
-            levelButton[i].GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+            levelButton[i].GetComponent<Image>().color = Color.white;
         }
     }
     /// <summary>

@@ -10,7 +10,6 @@ public class PassengerExitAI : MonoBehaviour
     public string targetTagName;
 
     Transform target;
-    GameObject tempObj;
 
     private Animator m_animatorObj;
 
@@ -28,8 +27,7 @@ public class PassengerExitAI : MonoBehaviour
     {
         m_animatorObj = transform.GetChild(0).GetComponent<Animator>();
         speed = 2.0f;
-        tempObj = GameObject.FindGameObjectWithTag(targetTagName);
-        target = tempObj.transform;
+        target = GameObject.FindGameObjectWithTag(targetTagName).transform;
         m_animatorObj.SetBool("IsParked", true);
     }
 

@@ -11,7 +11,7 @@ public class PassengersControllingScript : MonoBehaviour
     [HideInInspector] public GameObject m_tempPassenger;
     private void OnTriggerEnter(Collider other)
     {
-        if (other.GetComponent<Collider>().tag == "Passengers")
+        if (other.tag == "Passengers")
         {
             m_tempPassenger = other.transform.parent.gameObject;
         }
