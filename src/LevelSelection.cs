@@ -96,7 +96,7 @@ public class LevelSelection : MonoBehaviour
         {
             locked.SetActive(true);
             iTween.PunchScale(locked, iTween.Hash("x", 1f, "y", 1f));
-            Invoke("DisappearInsufficientCash", 2f);
+            Invoke("DisappearLocked", 2f);
         }
     }
 
@@ -120,7 +120,7 @@ public class LevelSelection : MonoBehaviour
         rateUs.SetActive(true);
         CancelInvoke("RateUsPanelShow");
     }
-    void DisappearInsufficientCash()
+    void DisappearLocked()
     {
         locked.SetActive(false);
     }

@@ -7,17 +7,17 @@ public class bubbleEffect : MonoBehaviour
 {
     void Start()
     {
-        bubbleEffect1();
+        Shrink();
     }
 
-    void bubbleEffect1()
+    void Shrink()
     {
-        LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 0.9f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect2).setIgnoreTimeScale(true);
+        LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 0.9f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(Grow).setIgnoreTimeScale(true);
     }
 
-    void bubbleEffect2()
+    void Grow()
     {
         // 1.1111112 is roughly 1/0.9, so a down and up cycle returns close to the starting scale.
-        LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 1.1111112f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect1).setIgnoreTimeScale(true);
+        LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 1.1111112f, 0.6f).setEase(LeanTweenType.easeInOutSine).setOnComplete(Shrink).setIgnoreTimeScale(true);
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class bubbleEffectBig : MonoBehaviour
 {
-    private int id1, id2;
+    private int shrinkId, growId;
     Vector3 restScale;
     /// <summary>Seconds each half of the pulse takes.</summary>
     protected virtual float halfTime => 0.6f;
@@ -15,17 +15,17 @@ public class bubbleEffectBig : MonoBehaviour
     }
     void OnEnable()
     {
-        bubbleEffect1();
+        Shrink();
     }
 
-    void bubbleEffect1()
+    void Shrink()
     {
-        id1 = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 0.88f, halfTime).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect2).setIgnoreTimeScale(true).id;
+        shrinkId = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 0.88f, halfTime).setEase(LeanTweenType.easeInOutSine).setOnComplete(Grow).setIgnoreTimeScale(true).id;
     }
 
-    void bubbleEffect2()
+    void Grow()
     {
-        id2 = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 1.1363636f, halfTime).setEase(LeanTweenType.easeInOutSine).setOnComplete(bubbleEffect1).setIgnoreTimeScale(true).id;
+        growId = LeanTween.scale(gameObject, gameObject.GetComponent<RectTransform>().localScale * 1.1363636f, halfTime).setEase(LeanTweenType.easeInOutSine).setOnComplete(Shrink).setIgnoreTimeScale(true).id;
     }
     /// <summary>
     /// Both tween ids are cancelled and the resting scale is put back, so that a disabled object
@@ -33,8 +33,8 @@ public class bubbleEffectBig : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        LeanTween.cancel(id1);
-        LeanTween.cancel(id2);
+        LeanTween.cancel(shrinkId);
+        LeanTween.cancel(growId);
         transform.localScale = restScale;
     }
 
