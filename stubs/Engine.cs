@@ -142,9 +142,12 @@ namespace UnityEngine
             var key = (m.GetType(), name);
             // As in Unity, a base class's private message is found too.
             if (!methods.TryGetValue(key, out var method))
+            {
                 for (var type = m.GetType(); method == null && type != null; type = type.BaseType)
-                    methods[key] = method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                         .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+                methods[key] = method;
+            }
             object result = null;
             if (method != null)
                 Guard(() => result = method.Invoke(m, args));
